@@ -35,7 +35,7 @@ internal static class UninstallerProgram
                 // Chuyển tiếp các tham số (nếu có)
                 if (args != null && args.Length > 0)
                 {
-                    psi.Arguments = string.Join(" ", args);
+                    psi.Arguments = string.Join(" ", Array.ConvertAll(args, a => a.Contains(" ") ? "\"" + a + "\"" : a));
                 }
 
                 // The launcher does not wait for the started program and exits right after

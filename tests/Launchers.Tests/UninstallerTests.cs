@@ -9,8 +9,8 @@ public class UninstallerTests
         install.Put(Install.Uninstaller, "Uninstaller.exe");
         string lib = install.Put(Install.StandIn, "lib/unins000.exe");
         install.Put(Install.StandIn, "unins000.exe");
-        install.Start("Uninstaller.exe", "/SILENT", "x");
-        Assert.Equal(new[] { lib, "/SILENT", "x" }, install.Started("lib"));
+        install.Start("Uninstaller.exe", "/SILENT", "a b");
+        Assert.Equal(new[] { lib, "/SILENT", "a b" }, install.Started("lib"));
         Assert.Single(install.AllStarted());
     }
 
